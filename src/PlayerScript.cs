@@ -1,0 +1,7 @@
+using UnityEngine;
+using Unity.Netcode;
+
+public class PlayerScript : NetworkBehaviour
+{
+    public GameObject Camera;
+}
