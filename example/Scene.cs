@@ -21,9 +21,7 @@ public static class Scene
         var pot = Prefab("Basic Plant Pot").AddComponent<Item_GrowingPot>();
         (pot.itemName, pot.itemType) = ("Basic Plant Pot", Item.ItemType.GrowingPot);
         var drop = Prefab("WorldDropItem");
-        var interactText = Child(drop, "InteractText", typeof(TMP_Text));
-        interactText.SetActive(false);
-        Set(drop.AddComponent<InteractBlock>(), "InteractText", interactText);
+        Set(drop.AddComponent<InteractBlock>(), "InteractText", Child(drop, "InteractText", typeof(TMP_Text)));
 
         var game = new GameObject("GameManager");
         game.AddComponent<NetworkObject>();
