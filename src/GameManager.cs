@@ -42,6 +42,17 @@ public class GameManager : NetworkBehaviour
         }
         NManager = NetworkManagerGameObject.GetComponent<NetworkManager>();
         NetObject = GetComponent<NetworkObject>();
+        NManager.OnClientConnectedCallback += SendInteractBlocks;
+    }
+
+    //Resend each world item to a client that joins after its one-shot update
+    void SendInteractBlocks(ulong ClientID)
+    {
+        if (!IsHost) { return; }
+        foreach (InteractBlock Block in FindObjectsOfType<InteractBlock>())
+        {
+            UpdateInteractBlockRpc(Block.NetworkObjectId, Block.TheStoredItem.GetName(), Block.TheStoredItem.GetQuantity());
+        }
     }
 
     //Reference Inputs

@@ -44,12 +44,14 @@ namespace Unity.Netcode
         public NetworkSpawnManager SpawnManager { get; } = new NetworkSpawnManager();
         public NetworkClient LocalClient { get; } = new NetworkClient();
         internal ulong LastId { get; set; }
+        public event Action<ulong> OnClientConnectedCallback;
 
         public void StartHost()
         {
             IsHost = IsClient = true;
             LocalClient.PlayerObject = Instantiate(PlayerPrefab).GetComponent<NetworkObject>();
             LocalClient.PlayerObject.Spawn();
+            OnClientConnectedCallback?.Invoke(0);
         }
 
         // There is no other process for a client to reach here

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using static System.Reflection.BindingFlags;
-using N = System.Numerics;
 
 namespace UnityEngine;
 
@@ -101,7 +100,6 @@ public class Transform : Component
 {
     public Vector3 localPosition { get; set; }
     public Vector3 position { get => localPosition + (parent?.position ?? default); set => localPosition = value - (parent?.position ?? default); }
-    public Vector3 forward { get; private set; } = new Vector3(0, 0, 1);
     public Transform parent { get; private set; }
     internal List<Transform> children { get; } = new List<Transform>();
     public void SetParent(Transform newParent)
@@ -111,12 +109,9 @@ public class Transform : Component
         (parent = newParent)?.children.Add(this);
         position = stays;
     }
-    public void LookAt(Vector3 target) => forward = target - position;
-    public void Rotate(Vector3 axis, float angle)
-    {
-        var f = N.Vector3.Transform(new N.Vector3(forward.x, forward.y, forward.z), N.Quaternion.CreateFromAxisAngle(new N.Vector3(axis.x, axis.y, axis.z), angle * MathF.PI / 180));
-        forward = new Vector3(f.X, f.Y, f.Z);
-    }
+    // which way an object faces is the renderer's: not kept here
+    public void LookAt(Vector3 target) { }
+    public void Rotate(Vector3 axis, float angle) { }
 }
 
 public class Behaviour : Component { }
