@@ -116,7 +116,7 @@ public class GameManager : NetworkBehaviour
     [Rpc(SendTo.ClientsAndHost)]
     public void UpdateInteractBlockRpc(ulong NetObjectID, string Type, int Quantity)
     {
-        NetworkManager.SpawnManager.SpawnedObjects[NetObjectID].GetComponent<InteractBlock>().TheStoredItem.SetName((Type));
+        NetworkManager.SpawnManager.SpawnedObjects[NetObjectID].GetComponent<InteractBlock>().TheStoredItem.SetName(Type);
         NetworkManager.SpawnManager.SpawnedObjects[NetObjectID].GetComponent<InteractBlock>().TheStoredItem.SetQuantity(Quantity);
     }
 
